@@ -142,7 +142,7 @@ namespace VtsSpi
 		{
 			if (m_oIVtsSession != null)
 			{
-				m_oIVtsSession.SetClientSiplaceVisionVersion(strVisionVersion);
+				m_oIVtsSession.SetClientValvirioVisionVersion(strVisionVersion);
 			}
 		}
 

@@ -134,7 +134,7 @@ namespace VtsSpi
                 case VtsAngleSetting.radians:
                     break;
                 case VtsAngleSetting.degrees:
-                    returnValue *= 360 / Math.PI;
+                    returnValue *= 180 / Math.PI;
                     break;
             }
             return returnValue;
@@ -148,7 +148,7 @@ namespace VtsSpi
                 case VtsAngleSetting.radians:
                     break;
                 case VtsAngleSetting.degrees:
-                    returnValue *= Math.PI / 360;
+                    returnValue *= Math.PI / 180;
                     break;
             }
             return returnValue;

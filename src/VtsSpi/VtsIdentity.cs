@@ -434,6 +434,7 @@ namespace VtsSpi
 		public void RemoveAlias(VtsAlias alias, bool bDisplaySameAsAlias)
 		{
 			VtsSession.CurrentVtsSession.RemoveAlias(alias, bDisplaySameAsAlias);
+			m_displayNames.RemoveAt(GetAliasIndex(alias));
 		}
 
 		public void RemoveDisplayName(VtsAlias alias, bool bDisplaySameAsAlias)
@@ -483,7 +484,7 @@ namespace VtsSpi
 		{
 			if (VtsSession.CurrentVtsSession.RenameObject(this, index, strName))
 			{
-				((VtsDisplayName)m_displayNames[0]).Name = strName;
+				((VtsDisplayName)m_displayNames[index]).Name = strName;
 				return true;
 			}
 			return false;
@@ -500,7 +501,7 @@ namespace VtsSpi
 				if (this.IsObjectFolder && m_nOID > 0)
 				{
 					VtsFolder folder = (VtsFolder)this;
-					path = VtsObjectServerType.Folder + ":" + folder.FullPath + @"\" + folder.Name;
+					path = VtsObjectServerType.Folder + ":" + folder.FullPath;
 				}
 				else if (((VtsDisplayName)m_displayNames[0]).Folder != null)
 				{

@@ -223,6 +223,7 @@ namespace VtsAdapter
 			}
 			if (nIndex == 0)
 			{
+				vtsIdentity.GetVtsDisplayName(0).Name = strNewName;
 				SendChanged(vtsIdentity);
 			}
 			else

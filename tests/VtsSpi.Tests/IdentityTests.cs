@@ -5,7 +5,7 @@ using Xunit;
 namespace VtsSpi.Tests
 {
 	/// <summary>
-	/// Job 5 (update), job 6 (rename) and job 7 (aliases).
+	/// Job 5 (update), job 6 (rename), job 7 (aliases) and job 13 (refresh).
 	/// </summary>
 	public class IdentityTests : SessionTestBase
 	{
@@ -133,6 +133,31 @@ namespace VtsSpi.Tests
 			shape.RemoveAlias(alias, false);
 			Assert.Contains("does not exist", Assert.Throws<Exception>(() => shape.RemoveAlias(alias, false)).Message);
 			Assert.Equal(0, shape.AliasCount);
+		}
+
+		[Fact]
+		public void CopyDataTakesTheServerCopyAndKeepsTheCachedFolder()
+		{
+			VtsFolder folder = CreateFolder("Shapes", ShapeRoot);
+			VtsComponentShape shape = CreateShape("S1", folder);
+			VtsComponentShape serverCopy = new VtsComponentShape(shape.OID, "S1", "taught", CSDIPFType.Qfp, 2.0, 0.1, 7);
+			serverCopy.AddDisplayNames(new VtsDisplayName("A1", ShapeRoot.OID, 42));
+
+			shape.CopyData(serverCopy);
+
+			Assert.Equal("taught", shape.UserText);
+			Assert.Equal(CSDIPFType.Qfp, shape.CSDIPFType);
+			Assert.Equal(2.0, shape.Height);
+			Assert.Equal(0.1, shape.HeightTol);
+			Assert.Equal(7, shape.LRUNumber);
+			Assert.Same(folder, shape.Folder);
+			Assert.Equal("A1", shape.GetAliasName(1));
+			Assert.Same(ShapeRoot, shape.GetDisplayFolder(1));
+
+			shape.CopyData(new VtsComponentShape(shape.OID, "Other", ""));
+			Assert.Equal("S1", shape.Name);
+			Assert.Equal("A1", shape.GetAliasName(1));
+			Assert.Equal("", shape.UserText);
 		}
 	}
 }

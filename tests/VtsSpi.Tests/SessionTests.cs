@@ -69,6 +69,7 @@ namespace VtsSpi.Tests
 			VtsFolder folder = CreateFolder("Shapes", ShapeRoot);
 			VtsComponentShape shape = CreateShape("S1", folder);
 			shape.UserText = "teach";
+			shape.Name = "S2";
 			VtsAlias alias = new VtsAlias(shape, "A1", ShapeRoot);
 			alias.Name = "A2";
 			shape.RemoveAlias(alias, false);
@@ -76,8 +77,8 @@ namespace VtsSpi.Tests
 			m_session.DeleteObject(folder);
 
 			Assert.Same(client, m_session.ClientUpdateService);
-			Assert.Equal(new[] { "folder created Shapes", "created S1", "updated S1", "identity updated S1",
-				"alias renamed A2 ComponentShape", "alias deleted", "deleted S1", "folder deleted Shapes" }, heard);
+			Assert.Equal(new[] { "folder created Shapes", "created S1", "updated S1", "identity updated S2", "identity updated S2",
+				"alias renamed A2 ComponentShape", "alias deleted", "deleted S2", "folder deleted Shapes" }, heard);
 		}
 
 		private static List<string> Names(VtsIdentityCollection identities)

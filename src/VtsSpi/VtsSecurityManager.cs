@@ -60,7 +60,7 @@ namespace VtsSpi
 		/// <returns>true: privileges granted, false: not granted</returns>
 		public bool IsPrivilegeGranted(VtsPrivilegeType privilegeType, VtsAccessRights accessRights, VtsFolder folder)
 		{
-			if (!VtsSession.CurrentVtsSession.IsSettingEnabled(VtsServerSetting.Security))
+			if (VtsSession.CurrentVtsSession.SessionInfo != null && !VtsSession.CurrentVtsSession.IsSettingEnabled(VtsServerSetting.Security))
 			{
 				return true;
 			}
@@ -75,7 +75,7 @@ namespace VtsSpi
 		{
 			bool bIsGranted = false;
 
-			if (!VtsSession.CurrentVtsSession.IsSettingEnabled(VtsServerSetting.Security))
+			if (VtsSession.CurrentVtsSession.SessionInfo != null && !VtsSession.CurrentVtsSession.IsSettingEnabled(VtsServerSetting.Security))
 			{
 				return true;
 			}

@@ -73,6 +73,13 @@ namespace VtsSpi.Tests
 			Assert.False(security.IsPrivilegeGranted(VtsPrivilegeType.Packageform, VtsAccessRights.Read | VtsAccessRights.Delete, ShapeRoot));
 			Assert.False(security.IsPrivilegeGranted(VtsPrivilegeType.Fiducial, VtsAccessRights.Read, ShapeRoot));
 			Assert.False(security.IsPrivilegeGrantedForUser(VtsPrivilegeType.Packageform, VtsAccessRights.Read, ShapeRoot, "anna", "wrong"));
+
+			// A session whose adapter is not joined has no session info: nothing is granted unchecked.
+			VtsFolder shapeRoot = ShapeRoot;
+			VtsSession.CurrentVtsSession = new VtsSession();
+			VtsSession.CurrentVtsSession.SecurityManager.VtsSecurity = m_adapter;
+			Assert.False(VtsSession.CurrentVtsSession.SecurityManager.IsPrivilegeGranted(VtsPrivilegeType.Fiducial, VtsAccessRights.Read, shapeRoot));
+			Assert.False(VtsSession.CurrentVtsSession.SecurityManager.IsPrivilegeGrantedForUser(VtsPrivilegeType.Fiducial, VtsAccessRights.Read, shapeRoot, "anna", "secret"));
 		}
 
 		[Fact]

@@ -323,7 +323,7 @@ namespace VtsSpi
 			{
 				return ((VtsFolder)this).Name;
 			}
-			return (string)((VtsDisplayName)m_displayNames[index]).Name;
+			return ((VtsDisplayName)m_displayNames[index]).Name;
 		}
 
 		public int AliasCount
@@ -378,10 +378,8 @@ namespace VtsSpi
 			{
 				return null;
 			}
-			VtsFolder autoRef = ((VtsDisplayName)m_displayNames[index]).Folder;
-		
 			// use cached folder
-			VtsFolder vtsFolder = autoRef as VtsFolder;
+			VtsFolder vtsFolder = ((VtsDisplayName)m_displayNames[index]).Folder;
 			if (vtsFolder != null)
 			{
 				return vtsFolder;

@@ -73,8 +73,6 @@ namespace VtsSpi
 		/// </summary>
 		public bool IsPrivilegeGrantedForUser(VtsPrivilegeType nPrivilege, VtsAccessRights nAccess, VtsFolder spFolder, string bstrUserID, string bstrPassword)
 		{
-			bool bIsGranted = false;
-
 			if (VtsSession.CurrentVtsSession.SessionInfo != null && !VtsSession.CurrentVtsSession.IsSettingEnabled(VtsServerSetting.Security))
 			{
 				return true;
@@ -84,7 +82,7 @@ namespace VtsSpi
 			{
 				return VtsSecurity.IsPrivilegeGrantedForUser(nPrivilege, nAccess, spFolder, bstrUserID, bstrPassword);
 			}
-			return bIsGranted;
+			return false;
 		}
 
 		public IVtsSecurity VtsSecurity

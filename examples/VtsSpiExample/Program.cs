@@ -1,4 +1,4 @@
-// VtsSpi example: a client session joined to the stand-in VTS adapter from stubs/, running each job once.
+// VtsSpi example: a client session joined to the stand-in VTS adapter from stubs/, using each feature once.
 using System;
 using VtsAdapter;
 using VtsSpi;

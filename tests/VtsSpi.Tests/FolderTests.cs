@@ -5,7 +5,7 @@ using Xunit;
 namespace VtsSpi.Tests
 {
 	/// <summary>
-	/// Job 2 (browse), job 3 (create) and job 4 (copy, move, delete).
+	/// Browsing folders, creating objects, and copying, moving and deleting them.
 	/// </summary>
 	public class FolderTests : SessionTestBase
 	{

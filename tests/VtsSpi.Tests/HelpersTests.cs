@@ -7,7 +7,7 @@ using Xunit;
 namespace VtsSpi.Tests
 {
 	/// <summary>
-	/// Job 12: VtsGlobals conversions and TraceException.
+	/// VtsGlobals conversions and TraceException.
 	/// </summary>
 	public class HelpersTests
 	{

@@ -5,7 +5,7 @@ using Xunit;
 namespace VtsSpi.Tests
 {
 	/// <summary>
-	/// Job 5 (update), job 6 (rename), job 7 (aliases) and job 13 (refresh).
+	/// Updating, renaming, aliases, and refreshing a cached identity from the server copy.
 	/// </summary>
 	public class IdentityTests : SessionTestBase
 	{

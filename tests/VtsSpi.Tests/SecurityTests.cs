@@ -4,7 +4,7 @@ using Xunit;
 namespace VtsSpi.Tests
 {
 	/// <summary>
-	/// Job 8 (vision data) and job 9 (security).
+	/// DIPF vision data, user logon and privilege checks.
 	/// </summary>
 	public class SecurityTests : SessionTestBase
 	{

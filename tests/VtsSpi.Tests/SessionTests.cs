@@ -6,7 +6,7 @@ using Xunit;
 namespace VtsSpi.Tests
 {
 	/// <summary>
-	/// Job 1 (session) and job 10 (notifications).
+	/// Joining a session to the adapter, and update notifications.
 	/// </summary>
 	public class SessionTests : SessionTestBase
 	{

@@ -5,7 +5,7 @@ using Xunit;
 namespace VtsSpi.Tests
 {
 	/// <summary>
-	/// Job 11: VtsUnits conversions of lengths and angles.
+	/// VtsUnits conversions of lengths and angles.
 	/// </summary>
 	public class UnitsTests
 	{

@@ -80,7 +80,7 @@ namespace VtsSpi
 		/// <returns></returns>
 		public override bool Equals(object obj)
 		{
-			bool objEqual = (m_name == ((VtsDisplayName)obj).m_name);
+			bool objEqual = (obj is VtsDisplayName) && (m_name == ((VtsDisplayName)obj).m_name);
 
 			if (objEqual)
 			{
@@ -98,10 +98,10 @@ namespace VtsSpi
 		/// <summary>
 		/// Standard GetHashCode method.
 		/// </summary>
-		/// <returns>Base Object's GetHashCode</returns>
+		/// <returns>Hash of the name and the folder ID that Equals compares</returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			return HashCode.Combine(m_name, (m_folder == null) ? m_folderID : m_folder.OID);
 		}
 
 		/// <summary>

@@ -530,7 +530,7 @@ namespace VtsSpi
             m_bIsSystemObject = vtsIdentity.m_bIsSystemObject;
 
 			// save folder names
-			if (vtsIdentity.AliasCount > 0)
+			if (vtsIdentity.DisplayNameCount > 0)
 			{
 				// get temporary reference
 				ArrayList dnames = m_displayNames;
@@ -570,7 +570,7 @@ namespace VtsSpi
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return OID.GetHashCode();
 		}
 
 		/// <summary>

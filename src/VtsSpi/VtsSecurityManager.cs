@@ -32,6 +32,7 @@ namespace VtsSpi
 			if (VtsSecurity != null && VtsSecurity.LogonUser(strAccount, strPassword, out bAccountInvalid, out bPasswordInvalid))
 			{
 				CurrentUser = strAccount;
+				CurrentUserGroup = VtsSecurity.CurrentUserGroup();
 				return true;
 			}
 			return false;
@@ -46,6 +47,7 @@ namespace VtsSpi
 			if (VtsSecurity != null && VtsSecurity.LogoffUser())
 			{
 				CurrentUser = string.Empty;
+				CurrentUserGroup = string.Empty;
 				return true;
 			}
 			return false;

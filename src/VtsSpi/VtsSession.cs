@@ -242,7 +242,7 @@ namespace VtsSpi
 		/// </summary>
 		public VtsFolder GetTempFolder(VtsFolderType folderType)
 		{
-			return GetRootFolder(folderType).GetFolder("System");
+			return GetRootFolder(folderType)?.GetFolder("System");
 		}
 
 		/// <summary>

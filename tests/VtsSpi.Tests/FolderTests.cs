@@ -21,6 +21,7 @@ namespace VtsSpi.Tests
 			Assert.Same(root, m_session.IdentityList.GetRootFolder(VtsObjectServerType.ComponentShape));
 			Assert.Equal("System", m_session.GetTempFolder(VtsObjectServerType.ComponentShape).Name);
 			Assert.Same(root.GetFolder("System"), m_session.GetTempFolder(VtsFolderType.ComponentShape));
+			Assert.Null(new VtsSession().GetTempFolder(VtsFolderType.ComponentShape));
 			Assert.Same(s1, m_session.IdentityList.GetIdentity("s1", small));
 			Assert.Null(m_session.IdentityList.GetIdentity("Small", shapes));
 			VtsFolderCollection childFolders = m_session.IdentityList.GetChildFolders(shapes);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using VtsSpi;
 using Xunit;
 
@@ -96,6 +97,8 @@ namespace VtsSpi.Tests
 			VtsAlias alias = new VtsAlias(shape, "A1", folder);
 			shape.AddDisplayName("A2", ShapeRoot);
 			Assert.True(alias.OID > 0);
+			Assert.True(new HashSet<VtsDisplayName> { new VtsDisplayName("A2", ShapeRoot, 0) }.Contains(new VtsDisplayName("A2", ShapeRoot.OID, 0)));
+			Assert.False(new VtsDisplayName("A2").Equals(null) || new VtsDisplayName("A2").Equals("A2"));
 			Assert.Equal(2, shape.AliasList.Count);
 
 			alias.Name = "A1b";
@@ -144,6 +147,7 @@ namespace VtsSpi.Tests
 			serverCopy.AddDisplayNames(new VtsDisplayName("A1", ShapeRoot.OID, 42));
 
 			shape.CopyData(serverCopy);
+			Assert.True(new HashSet<VtsIdentity> { shape }.Contains(serverCopy));
 
 			Assert.Equal("taught", shape.UserText);
 			Assert.Equal(CSDIPFType.Qfp, shape.CSDIPFType);
@@ -155,8 +159,9 @@ namespace VtsSpi.Tests
 			Assert.Same(ShapeRoot, shape.GetDisplayFolder(1));
 
 			shape.CopyData(new VtsComponentShape(shape.OID, "Other", ""));
-			Assert.Equal("S1", shape.Name);
-			Assert.Equal("A1", shape.GetAliasName(1));
+			Assert.Equal("Other", shape.Name);
+			Assert.Equal(0, shape.AliasCount);
+			Assert.Same(folder, shape.Folder);
 			Assert.Equal("", shape.UserText);
 		}
 	}

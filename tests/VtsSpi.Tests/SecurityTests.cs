@@ -44,11 +44,13 @@ namespace VtsSpi.Tests
 
 			Assert.True(security.LogonUser("anna", "secret", out bAccountInvalid, out bPasswordInvalid));
 			Assert.Equal("anna", security.CurrentUser);
+			Assert.Equal("Teachers", security.CurrentUserGroup);
 			Assert.True(security.IsPrivilegeGranted(shapes, VtsAccessRights.Read | VtsAccessRights.Modify, ShapeRoot));
 			Assert.True(security.IsPrivilegeGrantedForUser(shapes, VtsAccessRights.Modify, ShapeRoot, "anna", "secret"));
 
 			Assert.True(security.LogoffUser());
 			Assert.Equal("", security.CurrentUser);
+			Assert.Equal("", security.CurrentUserGroup);
 			Assert.False(security.IsPrivilegeGranted(shapes, VtsAccessRights.Read, ShapeRoot));
 		}
 
